@@ -1,0 +1,27 @@
+using UnityEngine;
+
+[AddComponentMenu("2D Toolkit/Demo/tk2dDemoButtonController")]
+public class tk2dDemoButtonController : MonoBehaviour {
+	private float spinSpeed = 0.0f;
+	
+	void Update()
+	{
+		// Spins about local up at spinSpeed degrees per second; zero leaves it still.
+		transform.Rotate(Vector3.up, spinSpeed * Time.deltaTime);
+	}
+	
+	void SpinLeft()
+	{
+		spinSpeed = 4.0f;
+	}
+	
+	void SpinRight()
+	{
+		spinSpeed = -4.0f;
+	}
+	
+	void StopSpinning()
+	{
+		spinSpeed = 0.0f;
+	}
+}
