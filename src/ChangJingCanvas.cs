@@ -7,14 +7,14 @@ public class ChangJingCanvas : MonoBehaviour {
     public GameObject[] list_btn;
 	// Use this for initialization
 	void Awake () {
-        // Scenes below index_chang_jing_complete are unlocked. With 2, scenes 0 and 1 lose their
-        // lock icons and buttons from 2 onward are hidden. list_btn must be at least as long as
-        // list_lock_icon.
+        // Scenes up to and including index_chang_jing_complete are unlocked. With 2, scenes 0 to 2
+        // lose their lock icons and buttons from 3 onward are hidden. list_btn must be at least as
+        // long as list_lock_icon.
         for (int i = 0; i < list_lock_icon.Length; i++) {
-            if (i < root.index_chang_jing_complete) {
+            if (i <= root.index_chang_jing_complete) {
                 list_lock_icon[i].SetActive(false);
             }
-            if (i >= root.index_chang_jing_complete) {
+            if (i > root.index_chang_jing_complete) {
                 list_btn[i].SetActive(false);
             }
         }

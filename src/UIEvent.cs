@@ -13,9 +13,20 @@ public class UIEvent : MonoBehaviour {
         UnityControl.SendShowTableScreen(root.level_home);
         SceneManager.LoadScene(root.level_home);
     }
+    /// <summary>
+    /// Makes tf the selected role, shows the painting panel and lets that role be painted.
+    /// </summary>
+    public void SelectRole(Transform tf)
+    {
+        root.tf_select = tf;
+        this.gb_painter.SetActive(true);
+        this.gb_level.SetActive(false);
+        tf.GetComponent<qi_che>().SetPaintScriptEnable(true);
+    }
     public void SelectSomeCar()
     {
         root.tf_select.GetComponent<qi_che>().SetPaintScriptEnable(false);
+        StartCoroutine(LoadChangJing());
     }
     IEnumerator LoadChangJing()
     {
@@ -38,6 +49,7 @@ public class UIEvent : MonoBehaviour {
     {
         // The short waits before loading leave time for button animations and sounds.
         yield return new WaitForSeconds(0.45f);
+        root.index_scene = root.index_chang_jing;
 
         // Game scenes are named by level_game plus "_" plus the index, e.g. index 2 loads
         // level_game + "_2".
