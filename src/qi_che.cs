@@ -142,7 +142,7 @@ public class qi_che : MonoBehaviour {
                     this.com_scene.gb_jiang_li.SetActive(true);
                     this.com_scene.gb_jiang_li.transform.GetChild(root.index_scene).gameObject.SetActive(true);
                     // For a new role, the reward panel for the current scene shows for 3 s.
-                    StartCoroutine(DestroyObj(3, this.com_scene.gb_jiang_li));
+                    this.com_scene.StartCoroutine(DestroyObj(3, this.com_scene.gb_jiang_li));
                 }
                 // Reached every frame once near the goal, so several destroy timers may start; the
                 // removal from the list above keeps that step one-time.

@@ -412,12 +412,9 @@ public class root : MonoBehaviour
         audSource.PlayOneShot(list_audio_clip[22], 1.0f);
     }
 
-    /// <summary>
-    /// Uses index 21, the same clip as Play_xin_dong_wu.
-    /// </summary>
     public static void Play_xiao_chuan()
     {
-        audSource.PlayOneShot(list_audio_clip[21], 1.0f);
+        audSource.PlayOneShot(list_audio_clip[23], 1.0f);
     }
 
     public static void Play_321()
