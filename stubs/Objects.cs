@@ -270,9 +270,14 @@ namespace UnityEngine
 
         public void SetParent(Transform p) { SetParent(p, true); }
 
-        /// <summary>Keeping the world position also keeps the world rotation and scale.</summary>
+        /// <summary>Keeping the world position also keeps the world rotation and scale; the same
+        /// parent again changes nothing.</summary>
         public void SetParent(Transform p, bool worldPositionStays)
         {
+            if (p == parent_tf)
+            {
+                return;
+            }
             Vector3 world_position = position;
             Quaternion world_rotation = rotation;
             Vector3 world_scale = lossyScale;

@@ -39,7 +39,7 @@ namespace UnityEngine
 
     public sealed class BoxCollider2D : Collider2D
     {
-        public Vector2 size { get; set; } = Vector2.one;
+        public Vector2 size { get; set; } = new Vector2(1, 1);
         internal override Vector2[] Shape()
         {
             float x = size.x * 0.5f, y = size.y * 0.5f;
@@ -140,8 +140,9 @@ namespace UnityEngine
         static void Message(Collider2D a, Collider2D b, string phase)
         {
             bool trigger = a.isTrigger || b.isTrigger;
-            Deliver(a, trigger ? "OnTrigger" + phase + "2D" : "OnCollision" + phase + "2D", trigger ? (object)b : new Collision2D(b));
-            Deliver(b, trigger ? "OnTrigger" + phase + "2D" : "OnCollision" + phase + "2D", trigger ? (object)a : new Collision2D(a));
+            string message = (trigger ? "OnTrigger" : "OnCollision") + phase + "2D";
+            Deliver(a, message, trigger ? (object)b : new Collision2D(b));
+            Deliver(b, message, trigger ? (object)a : new Collision2D(a));
         }
 
         static void Deliver(Collider2D to, string message, object other)
