@@ -92,6 +92,7 @@ public static class Program
         return go;
     }
 
+    /// <summary>Puts go at (x, y) in its parent, width x height, its box collider too if it has one.</summary>
     static GameObject Place(GameObject go, float x, float y, float width, float height)
     {
         go.transform.localPosition = new Vector3(x, y, 0);
@@ -104,7 +105,8 @@ public static class Program
         return go;
     }
 
-    static GameObject Canvas(string name, params Type[] types)
+    /// <summary>A root canvas the size of the screen with a 1280 x 720 CanvasScaler.</summary>
+    static GameObject MakeCanvas(string name, params Type[] types)
     {
         GameObject go = Place(Make(name, null, types), 0, 0, 1280, 720);
         go.AddComponent<Canvas>();
@@ -132,7 +134,7 @@ public static class Program
     /// </summary>
     public static qi_che BuildRole(string name, params Vector3[] painter_positions)
     {
-        GameObject role = Canvas(name, typeof(Rigidbody2D), typeof(PolygonCollider2D), typeof(qi_che));
+        GameObject role = MakeCanvas(name, typeof(Rigidbody2D), typeof(PolygonCollider2D), typeof(qi_che));
         foreach (Vector3 p in painter_positions)
         {
             GameObject painter = Place(Make("painter", role.transform, typeof(Image), typeof(PainterImageSprite)), p.x, p.y, 200, 200);
@@ -153,7 +155,7 @@ public static class Program
     /// <summary>The paint screen: canvas, root, one role, UIEvent with its two panels and a colour button.</summary>
     public static void BuildPaintScene()
     {
-        Canvas("Canvas").SetActive(true);
+        MakeCanvas("Canvas").SetActive(true);
         BuildRoot();
         BuildRole("role_0", Vector3.zero);
         GameObject go = Make("UIEvent", null, typeof(UIEvent));
@@ -171,7 +173,7 @@ public static class Program
     /// <summary>The scene choice: six scene buttons, each under its own parent beside its lock icon.</summary>
     public static void BuildSceneChoice()
     {
-        GameObject go = Canvas("ChangJingCanvas", typeof(UIEvent), typeof(ChangJingCanvas));
+        GameObject go = MakeCanvas("ChangJingCanvas", typeof(UIEvent), typeof(ChangJingCanvas));
         UIEvent ui = go.GetComponent<UIEvent>();
         ChangJingCanvas choice = go.GetComponent<ChangJingCanvas>();
         choice.list_btn = new GameObject[6];
@@ -195,7 +197,7 @@ public static class Program
     /// </summary>
     public static void BuildGameScene(int index)
     {
-        GameObject go = Canvas("GameCanvas", typeof(UIEvent), typeof(GameCanvas));
+        GameObject go = MakeCanvas("GameCanvas", typeof(UIEvent), typeof(GameCanvas));
         go.transform.localScale = Vector3.one * 0.01f;
         Transform tf = go.transform;
         GameCanvas game_canvas = go.GetComponent<GameCanvas>();
