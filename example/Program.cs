@@ -354,9 +354,10 @@ public static class Program
             foreach (GameObject gb in props.FindAll(p => p.activeInHierarchy).Concat(scene.list_cur_role))
             {
                 PolygonCollider2D poly = gb.GetComponent<PolygonCollider2D>();
-                if (target == null && poly.enabled && !poly.isTrigger)
+                if (poly.enabled && !poly.isTrigger)
                 {
                     target = gb.transform;
+                    break;
                 }
             }
             if (target != null)

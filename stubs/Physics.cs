@@ -75,7 +75,7 @@ namespace UnityEngine
         internal static void Simulate(float dt)
         {
             List<Collider2D> colliders = new List<Collider2D>();
-            foreach (GameObject go in Engine.objects.ToArray())
+            foreach (GameObject go in Engine.objects)
             {
                 Rigidbody2D body = go.GetComponent<Rigidbody2D>();
                 if (go.activeInHierarchy && body != null && !body.sleeping)
@@ -94,16 +94,18 @@ namespace UnityEngine
                 }
             }
             Rect[] bounds = new Rect[colliders.Count];
+            bool[] has_body = new bool[colliders.Count];
             for (int i = 0; i < colliders.Count; i++)
             {
                 bounds[i] = colliders[i].Bounds();
+                has_body[i] = colliders[i].GetComponent<Rigidbody2D>() != null;
             }
             List<Collider2D[]> touching = new List<Collider2D[]>();
             for (int i = 0; i < colliders.Count; i++)
             {
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
-                    if ((HasBody(colliders[i]) || HasBody(colliders[j])) && bounds[i].Overlaps(bounds[j]))
+                    if ((has_body[i] || has_body[j]) && bounds[i].Overlaps(bounds[j]))
                     {
                         touching.Add(new[] { colliders[i], colliders[j] });
                     }
@@ -129,8 +131,6 @@ namespace UnityEngine
             }
             contacts = now;
         }
-
-        static bool HasBody(Collider2D c) { return c.GetComponent<Rigidbody2D>() != null; }
 
         static long Key(Collider2D a, Collider2D b)
         {
