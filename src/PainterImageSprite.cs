@@ -4,8 +4,9 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 
 /// <summary>
-/// Colours the sprite texture in place with a round brush under a single touch; pixels that started
-/// with alpha below 0.5 keep their original alpha after every stroke.
+/// Colours the sprite texture in place, or a copy of it with is_back_up, with a round brush under a
+/// single touch; pixels that started with alpha below 0.5 keep their original alpha after every
+/// stroke.
 /// </summary>
 [RequireComponent(typeof(Image))]
 public class PainterImageSprite : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler, IPointerEnterHandler
@@ -90,6 +91,11 @@ public class PainterImageSprite : MonoBehaviour, IBeginDragHandler, IDragHandler
             // the shared asset texture.
             painting_tex2d = tex2d;
         }
+        else
+        {
+            // With backup the image shows the working copy and the sprite's own texture stays as it was.
+            GetComponent<Image>().sprite = Sprite.Create(painting_tex2d, new Rect(0, 0, tex2d.width, tex2d.height), new Vector2(0.5f, 0.5f));
+        }
         width = (int)rect.rect.width;
         height = (int)rect.rect.height;
         width_half = Mathf.FloorToInt(rect.rect.width * 0.5f);
@@ -120,9 +126,9 @@ public class PainterImageSprite : MonoBehaviour, IBeginDragHandler, IDragHandler
         color_tp = new Color(0f, 0f, 0f, 0f);
         gb_forward = new GameObject();
         vec_dir_last = Vector3.zero;
-        // Includes inactive painters; the order found here decides which painter wins a touch in
-        // CalcWhoIam.
-        list_com = canvas_scale.GetComponentsInChildren(typeof(PainterImageSprite),true);
+        // Active painters only, as inactive ones never set up; the order found here decides which
+        // painter wins a touch in CalcWhoIam.
+        list_com = canvas_scale.GetComponentsInChildren(typeof(PainterImageSprite),false);
         index_limit = 20000;
         x_max = index_limit; x_min = index_limit; y_max = index_limit; y_min = index_limit;
     }
@@ -132,8 +138,8 @@ public class PainterImageSprite : MonoBehaviour, IBeginDragHandler, IDragHandler
         // Reads only the rect-sized block, so the texture must be at least as large as the
         // RectTransform.
         myColors = tex2d.GetPixels(0, 0, width, height, 0);
-        tex2d.SetPixels(myColors);
-        tex2d.Apply();
+        painting_tex2d.SetPixels(myColors);
+        painting_tex2d.Apply();
 
         // Records the alpha of every mostly-transparent pixel so TouchPaint can restore it after
         // each stroke.
@@ -198,8 +204,8 @@ public class PainterImageSprite : MonoBehaviour, IBeginDragHandler, IDragHandler
     void Update()
     {
 
-        // The mouse and touch checks both call CalcWhoIam, which reads GetTouch(0), so it needs an
-        // active touch.
+        // The mouse and touch checks both call CalcWhoIam, which reads the first touch, or the mouse
+        // when there is no touch.
         if (Input.GetMouseButtonDown(0))
         {
             CalcWhoIam();
@@ -254,7 +260,7 @@ public class PainterImageSprite : MonoBehaviour, IBeginDragHandler, IDragHandler
         for (int i = list_com.Length-1; i >=0; i--)
         {
             var iscom = (PainterImageSprite)list_com[i];
-            if (iscom.FindRightMe(Input.GetTouch(0).position))
+            if (iscom.FindRightMe(Input.touchCount > 0 ? (Vector3)Input.GetTouch(0).position : Input.mousePosition))
             {
                 if(iscom==this)
                 {
@@ -362,8 +368,8 @@ public class PainterImageSprite : MonoBehaviour, IBeginDragHandler, IDragHandler
                 {
                     myColors[list_index_tp[i]].a = list_a_transport[i];
                 }
-                tex2d.SetPixels(myColors);
-                tex2d.Apply();
+                painting_tex2d.SetPixels(myColors);
+                painting_tex2d.Apply();
                 vec_dir_last = vec_dir;
                 SetXYDefault();
             }

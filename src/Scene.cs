@@ -126,11 +126,14 @@ public class Scene : MonoBehaviour
     {
         if (is_hai_lang)
         {
+            // One ten-second reset a wave: it starts on the frame the wave comes up and turns it off.
+            if (!gb_hai_lang.activeSelf)
+            {
+                StartCoroutine(SetHaiLang());
+            }
             gb_hai_lang.SetActive(true);
-            // The wave rises 1.25 units a second; a new ten-second reset is started every frame it
-            // is on, and the first to end turns it off.
+            // The wave rises 1.25 units a second.
             gb_hai_lang.transform.position += Vector3.up * Time.deltaTime * 1.25f;
-            StartCoroutine(SetHaiLang());
         }
         else
         {
@@ -260,7 +263,7 @@ public class Scene : MonoBehaviour
             }
             list_index_right_random.Add(index_random);
 
-            gb_role.transform.localPosition = new Vector3(-(root.canvas_width * 0.5f + 100f),
+            gb_role.transform.localPosition = new Vector3(root.canvas_width * 0.5f + 100f,
                 list_pos_right[index_random].transform.position.y, 0f);
             gb_role.GetComponent<qi_che>().vec_inter = list_pos_right[index_random].transform.position;
             gb_role.GetComponent<qi_che>().com_scene = this;

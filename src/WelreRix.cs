@@ -144,9 +144,12 @@ public class ShuiQiang : MonoBehaviour {
         }
         if (this.com_scene.is_prop_force)
         {
-            // This runs every frame while the flag is set, so several 10 s timers may run; the
-            // first to finish clears the flag.
-            StartCoroutine(SetForce());
+            // One 10 s timer a pickup: it starts on the frame the force rises to 5, and clears the
+            // flag when it ends.
+            if (this.prop_force < 5)
+            {
+                StartCoroutine(SetForce());
+            }
             this.prop_force = 5;
         }
         else

@@ -116,8 +116,9 @@ public class qi_che : MonoBehaviour {
         {
             if (this.my_rig.velocity.sqrMagnitude < 1.0f)
             {
-                // A near-still vehicle bobs up and down by ±0.15 over a 2 s cycle.
-                this.transform.localPosition = new Vector3(this.transform.localPosition.x, this.transform.localPosition.y + (Mathf.PingPong(Time.time * 2, 2) - 1)*0.15f, this.transform.localPosition.z);
+                // A near-still vehicle bobs up and down by ±0.15 over a 2 s cycle: each frame moves it
+                // by the change of that offset since the last frame.
+                this.transform.localPosition = new Vector3(this.transform.localPosition.x, this.transform.localPosition.y + (Mathf.PingPong(Time.time * 2, 2) - Mathf.PingPong((Time.time - Time.deltaTime) * 2, 2))*0.15f, this.transform.localPosition.z);
             }
             
         }
@@ -140,8 +141,9 @@ public class qi_che : MonoBehaviour {
                 if (this.is_new_role == true)
                 {
                     this.com_scene.gb_jiang_li.SetActive(true);
-                    this.com_scene.gb_jiang_li.transform.GetChild(root.index_scene).gameObject.SetActive(true);
-                    // For a new role, the reward panel for the current scene shows for 3 s.
+                    this.com_scene.gb_jiang_li.transform.GetChild(root.index_chang_jing).gameObject.SetActive(true);
+                    // For a new role, the reward panel for the scene played shows for 3 s; index_scene
+                    // may already point at the next one.
                     this.com_scene.StartCoroutine(DestroyObj(3, this.com_scene.gb_jiang_li));
                 }
                 // Reached every frame once near the goal, so several destroy timers may start; the

@@ -27,6 +27,16 @@ public class GameTests : GameTest
         Program.Frames(10);
         Assert.Equal(1, scene.round);
         Assert.Equal(4, scene.list_cur_role.Count);
+        // A still role bobs 0.15 up and down around where it stopped; it does not drift.
+        Transform idle = scene.list_cur_role[0].transform;
+        float low = idle.localPosition.y, high = low;
+        for (int i = 0; i < 100; i++)
+        {
+            Engine.Step(dt);
+            low = System.Math.Min(low, idle.localPosition.y);
+            high = System.Math.Max(high, idle.localPosition.y);
+        }
+        Assert.InRange(high - low, 0.1f, 0.31f);
         Assert.True(Program.PlayGame(600));
         Assert.Equal(new[] { "round 1: 4 roles", "round 2: 6 roles", "round 3: 8 roles", "round 4: 10 roles", "round 5: 15 roles" }, Program.log.FindAll(l => l.EndsWith(" roles")));
         Assert.Contains("round 2: prop_more taken", Program.log);
@@ -51,7 +61,8 @@ public class GameTests : GameTest
             Assert.Equal(now, PlayerPrefs.GetInt("CompletedScene"));
             Assert.Equal(now, PlayerPrefs.GetInt("index_chang_jing_complete"));
             Assert.Equal(completed == 0 ? 1 : 0, root.index_scene);
-            Assert.True(scene.gb_jiang_li.transform.GetChild(root.index_scene).gameObject.activeInHierarchy);
+            // The panel of the scene played, 0, whether or not it opened the next one.
+            Assert.True(scene.gb_jiang_li.transform.GetChild(0).gameObject.activeInHierarchy);
             Program.Frames(2.8f);
             Assert.True(scene.gb_jiang_li != null);
             Program.Frames(0.2f);
@@ -176,6 +187,10 @@ public class GameTests : GameTest
         Assert.False(scene.is_prop_force);
         Assert.False(scene.gb_hai_lang.activeSelf);
         Assert.Equal(start, wave.position);
+        // Taken again within ten seconds, each lasts its own ten seconds.
+        scene.is_prop_force = scene.is_hai_lang = true;
+        Program.Frames(5);
+        Assert.True(scene.is_prop_force && scene.is_hai_lang);
     }
 
     [Fact]

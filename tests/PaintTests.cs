@@ -52,6 +52,27 @@ public class PaintTests : GameTest
         Assert.Equal(0, sound.volume);
         Touch(new Vector2(640, 400), TouchPhase.Began);
         Assert.Equal(1, sound.volume);
+
+        // A mouse press with no touch is tested at the mouse, paints nothing and throws nothing.
+        Input.SetTouches();
+        Input.SetMouse(true, new Vector3(640, 300, 0));
+        Engine.Step(dt);
+        Assert.Equal(Color.white, tex.GetPixels()[40 * 200 + 100]);
+    }
+
+    [Fact]
+    public void WithBackUpAStrokePaintsTheCopyTheImageShowsAndLeavesTheSpriteTexture()
+    {
+        PainterImageSprite painter = role.GetComponentInChildren<PainterImageSprite>();
+        Texture2D own = painter.GetComponent<Image>().sprite.texture;
+        painter.is_back_up = true;
+        ui.SelectRole(role.transform);
+        Engine.Step(dt);
+        root.color_sel = Color.red;
+        Touch(new Vector2(640, 360), TouchPhase.Began);
+        Touch(new Vector2(640, 360), TouchPhase.Ended);
+        Assert.Equal(Color.red, Pixels(painter)[100 * 200 + 100]);
+        Assert.All(own.GetPixels(), c => Assert.Equal(Color.white, c));
     }
 
     [Fact]
@@ -75,6 +96,16 @@ public class PaintTests : GameTest
         Assert.All(Pixels(painters[0]), c => Assert.Equal(Color.white, c));
         Assert.Equal(Color.red, Pixels(painters[1])[100 * 200 + 50]);
         Assert.All(Pixels(role.GetComponentInChildren<PainterImageSprite>()), c => Assert.Equal(Color.white, c));
+
+        // A hidden painter never starts and takes no part; the one under it paints.
+        qi_che hidden = Program.BuildRole("role_2", new Vector3(-50, 0, 0), new Vector3(50, 0, 0));
+        PainterImageSprite[] parts = hidden.GetComponentsInChildren<PainterImageSprite>();
+        parts[1].gameObject.SetActive(false);
+        ui.SelectRole(hidden.transform);
+        Engine.Step(dt);
+        Touch(new Vector2(640, 360), TouchPhase.Began);
+        Touch(new Vector2(640, 360), TouchPhase.Ended);
+        Assert.Equal(Color.red, Pixels(parts[0])[100 * 200 + 150]);
     }
 
     [Fact]
