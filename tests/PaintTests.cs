@@ -53,7 +53,7 @@ public class PaintTests : GameTest
         Touch(new Vector2(640, 400), TouchPhase.Began);
         Assert.Equal(1, sound.volume);
 
-        // A mouse press with no touch is tested at the mouse, paints nothing and throws nothing.
+        // A mouse press with no touch paints nothing and throws nothing.
         Input.SetTouches();
         Input.SetMouse(true, new Vector3(640, 300, 0));
         Engine.Step(dt);
