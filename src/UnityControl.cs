@@ -138,7 +138,7 @@ public class UnityControl  {
         {
             AndroidJavaClass up2 = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             AndroidJavaObject jo2 = up2.GetStatic<AndroidJavaObject>("currentActivity");
-            return (string)jo2.Call<string>(method, args);
+            return jo2.Call<string>(method, args);
         }
         return "null";
     }

@@ -192,7 +192,7 @@ public class ShuiQiang : MonoBehaviour {
             else if (Input.GetMouseButton(0))
             {
                 if (
-                     RectTransformUtility.ScreenPointToLocalPointInRectangle(this.game_canvas.GetComponent<RectTransform>(), (Vector2)Input.mousePosition, Camera.main, out vec_pos_drag)
+                     RectTransformUtility.ScreenPointToLocalPointInRectangle(this.game_canvas.GetComponent<RectTransform>(), Input.mousePosition, Camera.main, out vec_pos_drag)
                 )
                 {
                     this.transform.up = Vector3.SmoothDamp(this.transform.up, (Vector3)vec_pos_drag - this.transform.localPosition, ref this.vel, 0.5f);
