@@ -222,7 +222,7 @@ public class qi_che : MonoBehaviour {
     void OnCollisionEnter2D(Collision2D coll)
     {
 
-        if (coll.transform.name.Equals("IN"))
+        if (coll.transform.name.Equals(root.tag_IN))
         {
             // Turning the collider into a trigger lets the vehicle slide into the goal without
             // bumping.
