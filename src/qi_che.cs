@@ -108,7 +108,6 @@ public class qi_che : MonoBehaviour {
             if ((this.transform.position - vec_inter).sqrMagnitude < 1)
             {
                 this.my_poly.enabled = true;
-                this.my_poly.enabled = true;
                 this.is_in = true;
             }
         }
